@@ -63,11 +63,7 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
     }
 
-    public class Behaviour : Component
-    {
-    }
-
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
     }
 }
