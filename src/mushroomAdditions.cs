@@ -186,24 +186,24 @@ namespace MushroomPlusAdditions
                             Logger.LogMessage($"Prefabs not found for Pickable_Parasol additions");
                         }
 
-                        GameObject mpickMeadows = PrefabManager.Cache.GetPrefab<GameObject>("Pickable_Bolete");
+                        GameObject Pickable_Bolete = PrefabManager.Cache.GetPrefab<GameObject>("Pickable_Bolete");
                         // Both this mushroom and Russula use the plains spore, with a weight of 12
                         // against 20, or 12 / 32 if these were the only entries.
-                        if (mpickMeadows && UneadableMushroom && sporeplains)
+                        if (Pickable_Bolete && UneadableMushroom && sporeplains)
                         {
-                            mpickMeadows.GetComponent<Pickable>().m_extraDrops.m_drops.Add(new DropTable.DropData { m_item = UneadableMushroom, m_stackMin = 1, m_stackMax = 1, m_weight = 20f });
-                            mpickMeadows.GetComponent<Pickable>().m_extraDrops.m_drops.Add(new DropTable.DropData { m_item = sporeplains, m_stackMin = 1, m_stackMax = 1, m_weight = 12f });
+                            Pickable_Bolete.GetComponent<Pickable>().m_extraDrops.m_drops.Add(new DropTable.DropData { m_item = UneadableMushroom, m_stackMin = 1, m_stackMax = 1, m_weight = 20f });
+                            Pickable_Bolete.GetComponent<Pickable>().m_extraDrops.m_drops.Add(new DropTable.DropData { m_item = sporeplains, m_stackMin = 1, m_stackMax = 1, m_weight = 12f });
                         }
                         else
                         {
                             Logger.LogMessage($"Prefabs not found for Pickable_Bolete additions");
                         }
 
-                        GameObject mpickforest = PrefabManager.Cache.GetPrefab<GameObject>("Pickable_Chanterelle");
-                        if (mpickforest && UneadableMushroom && sporeforest)
+                        GameObject Pickable_Chanterelle = PrefabManager.Cache.GetPrefab<GameObject>("Pickable_Chanterelle");
+                        if (Pickable_Chanterelle && UneadableMushroom && sporeforest)
                         {
-                            mpickforest.GetComponent<Pickable>().m_extraDrops.m_drops.Add(new DropTable.DropData { m_item = UneadableMushroom, m_stackMin = 1, m_stackMax = 1, m_weight = 20f });
-                            mpickforest.GetComponent<Pickable>().m_extraDrops.m_drops.Add(new DropTable.DropData { m_item = sporeforest, m_stackMin = 1, m_stackMax = 1, m_weight = 1f });
+                            Pickable_Chanterelle.GetComponent<Pickable>().m_extraDrops.m_drops.Add(new DropTable.DropData { m_item = UneadableMushroom, m_stackMin = 1, m_stackMax = 1, m_weight = 20f });
+                            Pickable_Chanterelle.GetComponent<Pickable>().m_extraDrops.m_drops.Add(new DropTable.DropData { m_item = sporeforest, m_stackMin = 1, m_stackMax = 1, m_weight = 1f });
                         }
                         else
                         {
@@ -223,11 +223,11 @@ namespace MushroomPlusAdditions
 
                         // Mushrooms from swamp areas use the swamp spore, with a weight of 7
                         // against 20.
-                        GameObject mpickSwamp = PrefabManager.Cache.GetPrefab<GameObject>("Pickable_Truffle");
-                        if (mpickSwamp && UneadableMushroom && sporeswamp)
+                        GameObject Pickable_Truffle = PrefabManager.Cache.GetPrefab<GameObject>("Pickable_Truffle");
+                        if (Pickable_Truffle && UneadableMushroom && sporeswamp)
                         {
-                            mpickSwamp.GetComponent<Pickable>().m_extraDrops.m_drops.Add(new DropTable.DropData { m_item = UneadableMushroom, m_stackMin = 1, m_stackMax = 1, m_weight = 20f });
-                            mpickSwamp.GetComponent<Pickable>().m_extraDrops.m_drops.Add(new DropTable.DropData { m_item = sporeswamp, m_stackMin = 1, m_stackMax = 1, m_weight = 7f });
+                            Pickable_Truffle.GetComponent<Pickable>().m_extraDrops.m_drops.Add(new DropTable.DropData { m_item = UneadableMushroom, m_stackMin = 1, m_stackMax = 1, m_weight = 20f });
+                            Pickable_Truffle.GetComponent<Pickable>().m_extraDrops.m_drops.Add(new DropTable.DropData { m_item = sporeswamp, m_stackMin = 1, m_stackMax = 1, m_weight = 7f });
                         }
                         else
                         {
