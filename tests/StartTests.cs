@@ -178,7 +178,7 @@ namespace MushroomPlusAdditions.Tests
             string[] biomes = { "Meadows", "BlackForest", "Swamp", "Mountain", "Plains", "Mistlands", "AshLands", "DeepNorth" };
             string[] items = { "RawChlorophyllum", "RawDeathCap", "RawNoxus", "RawCyan", "RawRussula", "MushroomMagecap", "SurtlingCore", "RawCinc" };
             string[] prefabs = { "Meadows", "Forest", "Swamp", "Mountain", "Plains", "Mistlands", "AshLands", "DeepNorth" };
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < biomes.Length; i++)
             {
                 string[] expected =
                 {
@@ -189,7 +189,7 @@ namespace MushroomPlusAdditions.Tests
                 };
                 Assert.Equal(expected, lines.Skip(1 + i * expected.Length).Take(expected.Length));
             }
-            Assert.Equal("", string.Concat(lines.Skip(1 + 8 * 15)));
+            Assert.Equal("", string.Concat(lines.Skip(1 + biomes.Length * 15)));
         }
     }
 
